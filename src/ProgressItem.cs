@@ -45,7 +45,7 @@ public class ProgressItem : MonoBehaviour {
     {
         if (currentTime >= 1)
         {
-            txtTime.text = string.Format("{0: H:mm:ss}", TimeSpan.FromSeconds(currentTime));
+            txtTime.text = string.Format("{0:h\\:mm\\:ss}", TimeSpan.FromSeconds(currentTime));
             // The fill grows as time runs out. 450 left of 600 gives 0.25.
             value = 1 - currentTime / TotalTime;
             progress.fillAmount = value;
