@@ -40,6 +40,14 @@ public class Game
 	/// <summary>Carries out one command line; false once the game has ended.</summary>
 	public bool Run(string line)
 	{
+		Engine.errors.Clear();
+		bool go = Command(line);
+		foreach (string error in Engine.errors) output.WriteLine("error: " + error);
+		return go;
+	}
+
+	bool Command(string line)
+	{
 		string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0) return !Quit;
 		string rest = words.Length > 1 ? line.Trim().Substring(words[0].Length).Trim() : "";
@@ -88,11 +96,17 @@ public class Game
 		return go;
 	}
 
+	/// <summary>NAME is an object, or two numbers: a world position such as empty ground.</summary>
 	void Tap(string name)
 	{
-		GameObject go = Find(name);
-		if (go == null) return;
-		Vector3 pos = go.transform.position;
+		string[] xy = name.Split(' ');
+		Vector3 pos;
+		if (xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x) && float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y))
+			pos = new Vector3(x, y);
+		else if (Find(name) != null)
+			pos = Find(name).transform.position;
+		else
+			return;
 		Input.Mouse(pos, true, false);
 		Engine.Tick(Step);
 		Input.Mouse(pos, false, true);
@@ -123,17 +137,22 @@ public class Game
 		return string.Join(" ", Tree(go).Where(Visible).Select(g => g.GetComponent<Text>()).Where(t => t != null && t.enabled && !string.IsNullOrEmpty(t.text)).Select(t => t.text));
 	}
 
+	/// <summary>TARGET#N presses the N-th of the buttons that fit.</summary>
 	void Click(string target)
 	{
+		int nth = 1;
+		int hash = target.LastIndexOf('#');
+		if (hash > 0 && int.TryParse(target.Substring(hash + 1), out nth)) target = target.Substring(0, hash);
+		else nth = 1;
 		Button button = Roots().SelectMany(Tree).Where(Visible).Select(g => g.GetComponent<Button>())
-			.FirstOrDefault(b => b != null && (b.name == target || Label(b.gameObject) == target));
+			.Where(b => b != null && (b.name == target || Label(b.gameObject) == target || Tree(b.gameObject).Where(Visible).Any(g => g.GetComponent<Text>() != null && g.GetComponent<Text>().text == target))).Skip(nth - 1).FirstOrDefault();
 		if (button == null)
 			output.WriteLine("no button " + target);
 		else if (!button.interactable)
 			output.WriteLine("button " + target + " cannot be pressed");
 		else
 		{
-			button.onClick.Invoke();
+			Engine.Guard(button.onClick.Invoke);
 			Frames(1f);
 		}
 	}

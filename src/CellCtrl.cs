@@ -110,10 +110,9 @@ public class CellCtrl : MonoBehaviour
     {
         if (element.Element("Action") == null)
             return;
-        // "time" is in minutes. The cast drops fractional minutes before scaling to seconds, so
-        // 1.5 becomes 60 seconds.
+        // "time" is in minutes, turned into whole seconds as ActionFarm does, so 1.5 becomes 90.
         float time = float.Parse(element.Element("Action").Attribute("time").Value);
-        DataManager.ShowProgress(gameObject, infoItem.complete, (int)time * 60, element.Element("Action").Attribute("start").Value, -infoItem.size);
+        DataManager.ShowProgress(gameObject, infoItem.complete, (int)(time * 60), element.Element("Action").Attribute("start").Value, -infoItem.size);
     }
 
     void LoadDragon()
@@ -207,7 +206,8 @@ public class CellCtrl : MonoBehaviour
     {
         if (infoItem.type == "Habitat")
         {
-
+            // The rate is summed anew on every call, so repeated calls keep the same income.
+            deltaCoin = 0;
             IEnumerable<XElement> listDragon = element.Elements("Dragon");
             foreach (var elem in listDragon)
             {
@@ -232,6 +232,9 @@ public class CellCtrl : MonoBehaviour
 
             InvokeRepeating("LoadCoin", 0, 1);
 
+            // The collect button is made on the first call only.
+            if (go_Collect)
+                return;
             GameObject _obj = Resources.Load<GameObject>("Prefabs/complete");
             _obj.GetComponent<RectTransform>().pivot = new Vector2(0.5f, -1.5f);
             _obj.GetComponent<Image>().sprite = Resources.Load<Sprite>("Images/MainMenu/tb_Collect_Bac");
@@ -304,9 +307,9 @@ public class CellCtrl : MonoBehaviour
         else
         {
             InitMap.Instance.CompleteBuilding(infoItem.type, infoItem.toado.x, infoItem.toado.y);
-            if (infoItem.type == "Habitat")
+            if (infoItem.type != "Other")
             {
-                // Habitats stay visible and only hide their timer and button children.
+                // Buildings and habitats stay visible and only hide their timer and button children.
                 for (int i = 0; i < transform.childCount; i++)
                 {
                     transform.GetChild(i).gameObject.SetActive(false);

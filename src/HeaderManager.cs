@@ -116,7 +116,7 @@ public class HeaderManager : MonoBehaviour
         {
             return false;
         }
-        if (DataManager.CountEvolutiontemple() < evolutionTemple)
+        if (DataManager.CountHabitat() < habitats)
         {
             return false;
         }

@@ -219,6 +219,7 @@ public class InitMap : Manager
             xInfoItem.Attribute("y").SetValue(toado.y);
             prInfo.toado = toado;
             prInfo.infoItem.toado = toado;
+            DisableToadoBySize(toado, prInfo.infoItem.size);
         }
         // A newly bought item starts construction only once it has been placed; Decor skips the
         // timer.
@@ -494,8 +495,6 @@ public class InitMap : Manager
         cellCtrl.SetSprite();
         cellCtrl.isMarket = true;
         cellCtrl.element = element;
-        // The footprint is added a second time here, after the add in the line before.
-        DisableToadoBySize(cellCtrl.toado, cellCtrl.infoItem.size);
         MainMenuManager.go_selected = go_cell;
         if (prInfo.type == "Decor")
         {

@@ -142,6 +142,7 @@ public class ItemMove : MonoBehaviour
                 ListToaDoBg.Add(new ToaDo() { x = -1, y = 1 });
                 ListToaDoBg.Add(new ToaDo() { x = -2, y = 0 });
                 ListToaDoBg.Add(new ToaDo() { x = -1, y = -1 });
+                ListToaDoBg.Add(new ToaDo() { x = 0, y = 2 });
                 for (int i = 0; i < listBgEnable.Count; i++)
                 {
                     listBgEnable[i].transform.localPosition = InitMap.Instance.ConvertToaDoToPos(ListToaDoBg[i]);

@@ -105,12 +105,12 @@ public class MainMenuManager : MonoBehaviour {
 		DataManager.SaveData();
 	}
 	/// <summary>
-	/// isMarket true puts the state in BuyItem, which calls back here with true again before
+	/// isMarket true stores the BuyItem state without running its case, which calls here before
 	/// selecting in the grid.
 	/// </summary>
 	internal void ShowDefault(bool isMarket = false)
 	{
-		SetStateGame(isMarket == false?StateGame.View:StateGame.BuyItem);
+		state = isMarket == false?StateGame.View:StateGame.BuyItem;
 		go_Header.SetActive(true);
 		go_SelectItem.SetActive(false);
 		go_Main.SetActive(true);

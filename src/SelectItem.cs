@@ -140,6 +140,8 @@ public class SelectItem : MonoBehaviour {
 					break;
 				}
 				}else{
+					// A bought item still being placed has no countdown yet.
+					time = cell.GetComponentInChildren<ProgressItem>() ? cell.GetComponentInChildren<ProgressItem>().getCountDown() : 0;
 					InvokeRepeating("ExeFinish",0,1f);
 					SetButtons(btnMove, btnFinish);
 				}
@@ -218,6 +220,7 @@ public class SelectItem : MonoBehaviour {
 				}
 				SetButtons(_btn);
 			}else{
+				time = cell.GetComponentInChildren<ProgressItem>() ? cell.GetComponentInChildren<ProgressItem>().getCountDown() : 0;
 				InvokeRepeating("ExeFinish",0,1f);
 				SetButtons(btnMove, btnFinish);
 			}

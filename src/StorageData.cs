@@ -18,8 +18,11 @@ public class StorageData : MonoBehaviour
 
 	internal void LoadGridStorage()
     {
-		// Cleared so each enable rebuilds the list from the storage file.
+		// Cleared so each enable rebuilds the list from the storage file; the rows of an earlier
+		// showing are removed with it.
 		ListInfo.Clear();
+		for (int i = 0; i < trsContent.childCount; i++)
+			Destroy(trsContent.GetChild(i).gameObject);
 
         XDocument xDoc = XDocument.Parse(
            File.ReadAllText(Global.pathStorage)

@@ -75,7 +75,7 @@ public static class LeanTween
 			if (d.elapsed >= d.duration)
 			{
 				tweens.Remove(d);
-				if (d.onComplete != null) d.onComplete();
+				if (d.onComplete != null) Engine.Guard(d.onComplete);
 			}
 		}
 	}

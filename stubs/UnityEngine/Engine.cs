@@ -19,6 +19,8 @@ namespace UnityEngine
 		static List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>>();
 		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		internal static bool loaded;
+		/// <summary>Exceptions thrown by the scripts: logged, and the frame goes on, as in Unity.</summary>
+		public static List<string> errors = new List<string>();
 		internal static float time, deltaTime;
 		static int frame;
 
@@ -28,6 +30,7 @@ namespace UnityEngine
 			objects = new List<GameObject>();
 			behaviours = new List<MonoBehaviour>();
 			doomed.Clear();
+			errors.Clear();
 			loaded = false;
 			time = 0;
 			Input.Clear();
@@ -59,7 +62,19 @@ namespace UnityEngine
 		static void Call(MonoBehaviour mb, string name)
 		{
 			MethodInfo m = FindMethod(mb.GetType(), name);
-			if (m != null && m.GetParameters().Length == 0) m.Invoke(mb, null);
+			if (m != null && m.GetParameters().Length == 0) Guard(() => m.Invoke(mb, null));
+		}
+
+		internal static void Guard(Action action)
+		{
+			try { action(); }
+			catch (Exception e)
+			{
+				while (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
+				string line = e.GetType().Name + ": " + e.Message + " " + e.StackTrace?.Split('\n')[0].Trim();
+				errors.Add(line);
+				Debug.Log(line);
+			}
 		}
 
 		internal static void Wake(GameObject go)
@@ -221,11 +236,11 @@ namespace UnityEngine
 					if (mb.destroyed || inv.at > time || !mb.invokes.Contains(inv)) continue;
 					if (inv.rate < 0) mb.invokes.Remove(inv);
 					else inv.at += Math.Max(inv.rate, dt);
-					FindMethod(mb.GetType(), inv.method).Invoke(mb, null);
+					Guard(() => FindMethod(mb.GetType(), inv.method).Invoke(mb, null));
 				}
 			foreach (MonoBehaviour mb in behaviours.ToList())
 				foreach (Routine r in mb.routines.ToList())
-					if (r.resumeAt <= time && r.frame < frame && mb.routines.Contains(r)) Step(mb, r);
+					if (r.resumeAt <= time && r.frame < frame && mb.routines.Contains(r)) Guard(() => Step(mb, r));
 			LeanTween.Update(dt);
 			foreach (MonoBehaviour mb in behaviours.ToList()) if (mb.started && Live(mb)) Call(mb, "LateUpdate");
 			foreach (KeyValuePair<Object, float> d in doomed.Where(d => d.Value <= time).ToList())

@@ -62,7 +62,7 @@ namespace UnityEngine
 			string key = typeof(T).Name + ":" + path;
 			if (!loaded.TryGetValue(key, out Object asset))
 			{
-				string dir = Path.Combine(folder, Path.GetDirectoryName(path));
+				string dir = Path.Combine(folder, Path.GetDirectoryName(path) ?? "");
 				string file = Directory.Exists(dir) ? Directory.GetFiles(dir).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == Path.GetFileName(path)) : null;
 				if (file == null) asset = null;
 				else if (typeof(T) == typeof(TextAsset)) asset = new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file) };
