@@ -36,3 +36,15 @@ public class Play
 	/// <summary>A new start of the player on the same save folder.</summary>
 	public Play Restart() { return new Play(Dir); }
 }
+
+public static class Screen
+{
+	/// <summary>The names of the buttons shown in the selected item's strip.</summary>
+	public static string Strip(string screen)
+	{
+		var names = new System.Collections.Generic.List<string>();
+		foreach (string line in screen.Split('\n'))
+			if (line.StartsWith("button SelectItem/Buttons/")) names.Add(line.Substring(26).Split(' ')[0]);
+		return string.Join(" ", names);
+	}
+}

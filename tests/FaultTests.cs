@@ -1,0 +1,77 @@
+using System.Linq;
+using Xunit;
+
+/// <summary>The faults that stopped jobs: each test fails without its mend.</summary>
+public class FaultTests
+{
+	[Fact]
+	public void BuyingAnEggPlacesItInTheNestOnce()
+	{
+		var play = new Play();
+		string screen = play.Do("tap [4,0]", "click Add Egg", "click Fire Dragon 300", "click Buy", "show");
+		Assert.DoesNotContain("error", screen);
+		Assert.Contains("item [4,0] building6 (Building) tile 4,0 picture building6 translucent; egg(Clone) e1; countdown", screen);
+		Assert.Contains("text Header/txtBac: 700", screen);
+		Assert.Contains("button SelectItem/Buttons/btnDone", screen);
+		// Another dragon waits until every nest is empty.
+		Assert.Contains("button Market/BuyItem/Dialog/btnBuy [Buy] (cannot be pressed)", play.Do("click Done", "tap 5 5", "click Market", "click Fire Dragon 300", "show"));
+	}
+
+	[Fact]
+	public void ClosingTheFeedPanelKeepsOneIncomeAndOneCollectButton()
+	{
+		var play = new Play();
+		play.Do("tap [0,-6]", "click btnDragon(Clone)", "click btnExit", "click btnExit");
+		CellCtrl habitat = MainMenuManager.ListItem.Single(c => c.infoItem.id == "habitat1");
+		// Ember earns 6 * 60 / 360 = 1 a second, Blaze (level 5) 10 * 60 / 360.
+		Assert.Equal(1 + 600 / 360f, habitat.deltaCoin, 3);
+		Assert.Equal(1, habitat.transform.children.Count(t => t.name == "complete(Clone)"));
+	}
+
+	[Fact]
+	public void LevelUpNeedsTheHabitats()
+	{
+		new Play();
+		HeaderManager.exp = HeaderManager.totalExp;
+		HeaderManager.habitats = 2;
+		Assert.False(HeaderManager.Instance.CheckNextLevel());
+		HeaderManager.habitats = 1;
+		Assert.True(HeaderManager.Instance.CheckNextLevel());
+	}
+
+	[Fact]
+	public void AMovedItemsFootprintStandsAtItsNewTileOnly()
+	{
+		var play = new Play();
+		play.Do("click Market", "click btnDecor", "click Flower Bed 50", "click Buy", "click Done", "tap 5 5");
+		play.Do("tap cell(Clone)", "click Move", "drag cell(Clone) 1 -0.5", "click Done");
+		var footprints = InitMap.Instance.ListDisableToaDo.Select(b => (b.toado.x, b.toado.y)).ToList();
+		Assert.Contains((2, -2), footprints);
+		Assert.DoesNotContain((0, 0), footprints);
+		play.Do("key S");
+		Assert.Equal("-2", play.Saved("UserData.xml").Element("Decor").Elements("decor1").Last().Attribute("y").Value);
+	}
+
+	[Fact]
+	public void FinishPriceFollowsTheCountdown()
+	{
+		var play = new Play();
+		play.Do("click Market", "click btnBuilding", "click Big Farm 4", "click Buy", "click Done");
+		// 360 s of construction: one vang per started 240 s, plus one.
+		Assert.Contains("button SelectItem/Buttons/btnFinish [2 Finish]", play.Do("tap cell(Clone)", "wait 5", "show"));
+		Assert.Contains("text Header/txtVang: 14", play.Do("click Finish", "show"));
+		Assert.Contains("button complete(Clone)", play.Show());
+	}
+
+	[Fact]
+	public void StorageButtonShowsEachKindOnceAndHidesIt()
+	{
+		var play = new Play();
+		string screen = play.Do("click btnStorage", "show");
+		Assert.Contains("button Main/Storage/content/itemStorage(Clone) [Flower Bed 2]", screen);
+		Assert.Contains("button Main/Storage/content/itemStorage(Clone) [Statue 1]", screen);
+		Assert.DoesNotContain("Main/Storage", play.Do("click btnStorage", "show"));
+		screen = play.Do("click btnStorage", "show");
+		Assert.Equal(2, screen.Split('\n').Count(l => l.StartsWith("button Main/Storage/content/itemStorage")));
+	}
+}
