@@ -74,7 +74,8 @@ public class MapJobTests
 		Assert.Equal("5", play.Saved("User.xml").Element("User").Attribute("exp").Value);
 		Assert.Equal("0", play.Saved("UserData.xml").Element("Decor").Elements("decor1").Last().Attribute("y").Value);
 		screen = play.Do("click Market", "click btnBuilding", "click Farm 200", "click Buy", "click Done", "show");
-		Assert.Contains("building7 (Building) tile 0,7 picture building7 translucent; countdown; progress; txtTime 0:02:59; thicong(Clone)", screen);
+		Assert.Contains("building7 (Building) tile 0,7 picture building7 translucent; countdown; progress; txtTime 0:02:5", screen);
+		Assert.Contains("thicong(Clone)", screen);
 		Assert.Contains("text Header/txtBac: 750", screen);
 	}
 

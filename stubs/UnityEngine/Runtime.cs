@@ -76,7 +76,7 @@ namespace UnityEngine
 		static Sprite LoadSprite(string file, string name)
 		{
 			byte[] head = new byte[24];
-			using (FileStream fs = File.OpenRead(file)) fs.Read(head, 0, head.Length);
+			using (FileStream fs = File.OpenRead(file)) fs.ReadExactly(head);
 			int w = (head[16] << 24) | (head[17] << 16) | (head[18] << 8) | head[19];
 			int h = (head[20] << 24) | (head[21] << 16) | (head[22] << 8) | head[23];
 			return new Sprite { name = name, bounds = new Bounds { size = new Vector3(w / 100f, h / 100f, 0) }, pivot = new Vector2(w / 2f, h / 2f) };
