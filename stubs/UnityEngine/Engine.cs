@@ -21,7 +21,7 @@ namespace UnityEngine
 		internal static bool loaded;
 		/// <summary>Exceptions thrown by the scripts: logged, and the frame goes on, as in Unity.</summary>
 		public static List<string> errors = new List<string>();
-		internal static float time, deltaTime;
+		internal static float time;
 		static int frame;
 
 		/// <summary>Forgets the previous scene, as a fresh start of the player has it.</summary>
@@ -219,7 +219,6 @@ namespace UnityEngine
 		/// <summary>One frame of dt seconds of game time.</summary>
 		public static void Tick(float dt)
 		{
-			deltaTime = dt;
 			time += dt;
 			frame++;
 			List<MonoBehaviour> all = behaviours.ToList();
@@ -251,11 +250,5 @@ namespace UnityEngine
 			}
 			Input.Clear();
 		}
-	}
-
-	public static class Time
-	{
-		public static float time { get { return Engine.time; } }
-		public static float deltaTime { get { return Engine.deltaTime; } }
 	}
 }

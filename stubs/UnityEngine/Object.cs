@@ -147,7 +147,6 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time) { invokes.Add(new Engine.Invocation { method = methodName, at = Engine.time + time, rate = -1 }); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { invokes.Add(new Engine.Invocation { method = methodName, at = Engine.time + time, rate = repeatRate }); }
-		public void CancelInvoke() { invokes.Clear(); }
 		public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
 		public bool IsInvoking(string methodName) { return invokes.Any(i => i.method == methodName); }
 
@@ -158,7 +157,6 @@ namespace UnityEngine
 			Engine.Step(this, r);
 			return new Coroutine();
 		}
-		public void StopAllCoroutines() { routines.Clear(); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}

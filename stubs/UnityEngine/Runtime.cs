@@ -157,8 +157,8 @@ namespace UnityEngine
 
 	public class ParticleSystem : Behaviour
 	{
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		/// <summary>Nothing is drawn here, so there is nothing to play.</summary>
+		public void Play() { }
+		public void Stop() { }
 	}
 }

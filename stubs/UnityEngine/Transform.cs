@@ -37,7 +37,6 @@ namespace UnityEngine
 		public Transform Find(string childName) { return children.FirstOrDefault(c => c.name == childName); }
 		public Transform FindChild(string childName) { return Find(childName); }
 
-		public int GetSiblingIndex() { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
 		public void SetSiblingIndex(int index)
 		{
 			if (parentTransform == null) return;
