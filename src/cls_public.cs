@@ -1,3 +1,4 @@
+// Stand-in for the ad service (ShowAdmodFull): no ad service runs here, so no ad is shown.
 using UnityEngine;
 
 public static class cls_public
