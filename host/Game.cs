@@ -103,10 +103,12 @@ public class Game
 		Vector3 pos;
 		if (xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x) && float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y))
 			pos = new Vector3(x, y);
-		else if (Find(name) != null)
-			pos = Find(name).transform.position;
 		else
-			return;
+		{
+			GameObject go = Find(name);
+			if (go == null) return;
+			pos = go.transform.position;
+		}
 		Input.Mouse(pos, true, false);
 		Engine.Tick(Step);
 		Input.Mouse(pos, false, true);
@@ -159,8 +161,8 @@ public class Game
 
 	void Type(string name, string text)
 	{
-		InputField field = Find(name) ? Find(name).GetComponent<InputField>() : null;
-		if (field != null) field.text = text;
+		GameObject go = Find(name);
+		if (go != null) go.GetComponent<InputField>().text = text;
 	}
 
 	void Key(string key)
@@ -186,11 +188,19 @@ public class Game
 			{
 				CellCtrl cell = go.GetComponent<CellCtrl>();
 				if (cell != null) ShowItem(cell);
-				else if (go.GetComponentInParentCell() != null) continue;
+				else if (UnderCell(go)) continue;
 				else if (go.GetComponent<ItemMove>() != null) ShowMove(go.GetComponent<ItemMove>());
 				else if (go.transform.parent != null && go.transform.parent.GetComponent<ItemMove>() != null) continue;
 				else ShowUi(go);
 			}
+	}
+
+	/// <summary>Whether the object stands under a map item, which prints it with the item.</summary>
+	static bool UnderCell(GameObject go)
+	{
+		for (Transform t = go.transform.parent; t != null; t = t.parent)
+			if (t.GetComponent<CellCtrl>() != null) return true;
+		return false;
 	}
 
 	void ShowItem(CellCtrl cell)
@@ -238,16 +248,5 @@ public class Game
 		SkeletonAnimation anim = go.GetComponent<SkeletonAnimation>();
 		if (anim != null)
 			output.WriteLine("dragon {0} on {1} animation {2}", anim.initialSkinName, Path(go), anim.AnimationName);
-	}
-}
-
-static class GameObjectExtensions
-{
-	/// <summary>The map item this object belongs to, if it stands under one.</summary>
-	public static CellCtrl GetComponentInParentCell(this GameObject go)
-	{
-		for (Transform t = go.transform.parent; t != null; t = t.parent)
-			if (t.GetComponent<CellCtrl>() != null) return t.GetComponent<CellCtrl>();
-		return null;
 	}
 }
