@@ -13,6 +13,8 @@ using UnityEngine.UI;
 public class Game
 {
 	public const float Step = 0.05f;
+	/// <summary>Where the pointer presses the interface: a world point over no map item.</summary>
+	static readonly Vector3 Interface = new Vector3(1000, 1000);
 	readonly TextWriter output;
 
 	public Game(TextWriter output)
@@ -28,6 +30,12 @@ public class Game
 		Scene.Build();
 		Engine.Load();
 		Frames(1f);
+		Report();
+	}
+
+	void Report()
+	{
+		foreach (string error in Engine.errors) output.WriteLine("error: " + error);
 	}
 
 	public bool Quit { get { return Application.isQuitting; } }
@@ -42,7 +50,7 @@ public class Game
 	{
 		Engine.errors.Clear();
 		bool go = Command(line);
-		foreach (string error in Engine.errors) output.WriteLine("error: " + error);
+		Report();
 		return go;
 	}
 
@@ -89,9 +97,19 @@ public class Game
 		return true;
 	}
 
+	/// <summary>NAME#N: the N-th of the objects that fit; 1 without #N.</summary>
+	static int Nth(ref string name)
+	{
+		int hash = name.LastIndexOf('#');
+		if (hash <= 0 || !int.TryParse(name.Substring(hash + 1), out int nth)) return 1;
+		name = name.Substring(0, hash);
+		return nth;
+	}
+
 	GameObject Find(string name)
 	{
-		GameObject go = Roots().SelectMany(Tree).FirstOrDefault(g => g.name == name && Visible(g));
+		int nth = Nth(ref name);
+		GameObject go = Roots().SelectMany(Tree).Where(g => g.name == name && Visible(g)).Skip(nth - 1).FirstOrDefault();
 		if (go == null) output.WriteLine("nothing named " + name);
 		return go;
 	}
@@ -139,22 +157,43 @@ public class Game
 		return string.Join(" ", Tree(go).Where(Visible).Select(g => g.GetComponent<Text>()).Where(t => t != null && t.enabled && !string.IsNullOrEmpty(t.text)).Select(t => t.text));
 	}
 
-	/// <summary>TARGET#N presses the N-th of the buttons that fit.</summary>
+	/// <summary>The open layer whose backdrop catches the pointer: the panels, else the buy dialog.</summary>
+	static GameObject Layer()
+	{
+		MainMenuManager mm = MainMenuManager.Instance;
+		if (mm.go_Panel.activeInHierarchy) return mm.go_Panel;
+		GameObject dialog = mm.go_Market.GetComponent<MarketManager>().go_BuyItem;
+		return dialog.activeInHierarchy ? dialog : null;
+	}
+
+	static bool Under(GameObject go, GameObject layer)
+	{
+		for (Transform t = go.transform; t != null; t = t.parent)
+			if (t.gameObject == layer) return true;
+		return false;
+	}
+
+	/// <summary>
+	/// TARGET#N presses the N-th of the buttons that fit, as Unity's event system does: the pointer
+	/// goes down in one frame and up in the next, whose onClick runs before Update and LateUpdate.
+	/// </summary>
 	void Click(string target)
 	{
-		int nth = 1;
-		int hash = target.LastIndexOf('#');
-		if (hash > 0 && int.TryParse(target.Substring(hash + 1), out nth)) target = target.Substring(0, hash);
-		else nth = 1;
-		Button button = Roots().SelectMany(Tree).Where(Visible).Select(g => g.GetComponent<Button>())
-			.Where(b => b != null && (b.name == target || Label(b.gameObject) == target || Tree(b.gameObject).Where(Visible).Any(g => g.GetComponent<Text>() != null && g.GetComponent<Text>().text == target))).Skip(nth - 1).FirstOrDefault();
+		int nth = Nth(ref target);
+		List<Button> fit = Roots().SelectMany(Tree).Where(Visible).Select(g => g.GetComponent<Button>())
+			.Where(b => b != null && (b.name == target || Label(b.gameObject) == target || Tree(b.gameObject).Where(Visible).Any(g => g.GetComponent<Text>() != null && g.GetComponent<Text>().text == target))).ToList();
+		GameObject layer = Layer();
+		Button button = fit.Where(b => layer == null || Under(b.gameObject, layer)).Skip(nth - 1).FirstOrDefault();
 		if (button == null)
-			output.WriteLine("no button " + target);
+			output.WriteLine(fit.Count >= nth ? "button " + target + " is covered" : "no button " + target);
 		else if (!button.interactable)
 			output.WriteLine("button " + target + " cannot be pressed");
 		else
 		{
-			Engine.Guard(button.onClick.Invoke);
+			Input.Mouse(Interface, true, false);
+			Engine.Tick(Step);
+			Input.Mouse(Interface, false, true);
+			Engine.Tick(Step, button.onClick.Invoke);
 			Frames(1f);
 		}
 	}
@@ -167,7 +206,12 @@ public class Game
 
 	void Key(string key)
 	{
-		Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), key));
+		if (!Enum.TryParse(key, out KeyCode code) || !Enum.IsDefined(code))
+		{
+			output.WriteLine("no key " + key);
+			return;
+		}
+		Input.Press(code);
 		Engine.Tick(Step);
 		Frames(0.5f);
 	}

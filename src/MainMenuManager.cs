@@ -6,7 +6,8 @@ using System.Linq;
 using System;
 
 /// <summary>
-/// Mouse-up handling in MainMenuManager ignores world clicks during SelectGUI and MovingItem.
+/// Mouse-up handling in MainMenuManager ignores world clicks during SelectGUI, ShowFeedPanel and
+/// MovingItem.
 /// </summary>
 public enum StateGame{None,SelectItem,View,SelectGUI,BuyItem,ShowFeedPanel,MovingItem};
 
@@ -68,7 +69,7 @@ public class MainMenuManager : MonoBehaviour {
 				return;
 			Vector2 pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			Collider2D col = Physics2D.OverlapPoint(pos);
-			if(state == StateGame.SelectGUI || go_Panel.activeSelf || isClickComplete)
+			if(state == StateGame.SelectGUI || state == StateGame.ShowFeedPanel || go_Panel.activeSelf || isClickComplete)
 				return;
 			if (col)
 			{

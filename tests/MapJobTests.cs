@@ -23,7 +23,10 @@ public class MapJobTests
 	{
 		var play = new Play();
 		Assert.Contains("move [0,4] to tile 3,1: blocked", play.Do("tap [0,4]", "click Move", "drag [0,4] 1.5 -0.75", "show"));
-		Assert.Contains("item [0,4] decor1 (Decor) tile 0,4", play.Do("click Done", "show"));
+		string screen = play.Do("click Done", "show");
+		Assert.Contains("item [0,4] decor1 (Decor) tile 0,4", screen);
+		Assert.Equal("", Screen.Strip(screen));
+		Assert.Contains("button Main/btnMarket", screen);
 		Assert.Contains("move [0,4] to tile -2,4: free", play.Do("tap [0,4]", "click Move", "drag [0,4] -1 0", "show"));
 		Assert.Contains("item [0,4] decor1 (Decor) tile -2,4", play.Do("click Done", "key S", "show"));
 		Assert.Equal("-2", play.Saved("UserData.xml").Element("Decor").Element("decor1").Attribute("x").Value);
@@ -66,17 +69,18 @@ public class MapJobTests
 	{
 		var play = new Play();
 		Assert.Contains("button Market/BuyItem/Dialog/btnBuy [Buy] (cannot be pressed)", play.Do("click Market", "click btnHabitats", "click Storm Habitat 30", "show"));
-		string screen = play.Do("click btnExit#2", "click btnDecor", "click Flower Bed 50", "click Buy", "show");
+		string screen = play.Do("click btnExit", "click btnDecor", "click Flower Bed 50", "click Buy", "show");
 		Assert.Contains("item cell(Clone) decor1 (Decor) tile 0,0", screen);
 		Assert.Contains("move cell(Clone) to tile 0,0", screen);
 		play.Do("click Done", "tap 5 5", "key S");
 		Assert.Equal("950", play.Saved("User.xml").Element("User").Attribute("bac").Value);
 		Assert.Equal("5", play.Saved("User.xml").Element("User").Attribute("exp").Value);
 		Assert.Equal("0", play.Saved("UserData.xml").Element("Decor").Elements("decor1").Last().Attribute("y").Value);
-		screen = play.Do("click Market", "click btnBuilding", "click Farm 200", "click Buy", "click Done", "show");
-		Assert.Contains("building7 (Building) tile 0,7 picture building7 translucent; countdown; progress; txtTime 0:02:5", screen);
+		screen = play.Do("click Market", "click btnBuilding", "click Farm 200", "click Buy", "click Done", "wait 1", "show");
+		Assert.Contains("building7 (Building) tile 0,7 picture building7; countdown; progress; txtTime 0:02:5", screen);
 		Assert.Contains("thicong(Clone)", screen);
 		Assert.Contains("text Header/txtBac: 750", screen);
+		Assert.Contains("text SelectItem/txtName: Flower Bed", play.Do("tap cell(Clone)#2", "show"));
 	}
 
 	[Fact]
@@ -133,6 +137,6 @@ public class MapJobTests
 		int bac = int.Parse(play.Saved("User.xml").Element("User").Attribute("bac").Value);
 		// About 2.67 a second for some 12 seconds.
 		Assert.InRange(bac, 1025, 1040);
-		Assert.Contains("habitat1 (Habitat) tile 0,-6 picture habitat1 grey", play.Show());
+		Assert.Contains("habitat1 (Habitat) tile 0,-6 picture habitat1\n", play.Show());
 	}
 }

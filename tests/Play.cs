@@ -13,12 +13,15 @@ public class Play
 	readonly StringWriter output = new StringWriter();
 	public readonly string Dir;
 	public Game Game;
+	/// <summary>What the game printed while it loaded.</summary>
+	public readonly string Started;
 
 	public Play(string dir = null)
 	{
 		Dir = dir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", Dir);
 		Game = new Game(output);
+		Started = output.ToString();
 	}
 
 	/// <summary>Runs the commands and returns what they printed.</summary>

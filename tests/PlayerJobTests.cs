@@ -62,9 +62,11 @@ public class PlayerJobTests
 	{
 		var play = new Play();
 		Assert.Contains("button SelectItem/Buttons/btnClear [Clear -5000] (cannot be pressed)", play.Do("tap [6,6]", "show"));
-		string screen = play.Do("tap [-6,6]", "click Clear", "key S", "show");
+		string screen = play.Do("tap [-6,6]", "click Clear", "click Clear", "key S", "show");
+		Assert.Contains("no button Clear", screen);
 		Assert.Contains("text Header/txtBac: 900", screen);
-		Assert.Contains("item [-6,6] other1 (Other) tile -6,6 picture other1 grey; countdown", screen);
+		Assert.Contains("item [-6,6] other1 (Other) tile -6,6 picture other1; countdown", screen);
+		Assert.Equal("", Screen.Strip(screen));
 		play = play.Restart();
 		Assert.Contains("item [-6,6] other1 (Other) tile -6,6 picture other1; countdown", play.Show());
 		play.Do("wait 180", "tap [-6,6]", "wait 2", "key S");
@@ -93,6 +95,7 @@ public class PlayerJobTests
 		var play = new Play();
 		play.Do("wait 5", "key A");
 		Assert.InRange(float.Parse(play.Saved("UserData.xml").Element("Habitat").Element("habitat1").Attribute("coin").Value), 10, 20);
+		Assert.Contains("no key s", play.Do("key s"));
 		play.Do("tap [-6,6]", "click Clear", "key Escape");
 		Assert.True(play.Game.Quit);
 		Assert.Equal("900", play.Saved("User.xml").Element("User").Attribute("bac").Value);
@@ -108,8 +111,11 @@ public class PlayerJobTests
 		Assert.DoesNotContain("Panel", play.Do("tap [-4,0]", "click Plant", "click btnExit", "show"));
 		Assert.DoesNotContain("Panel", play.Do("tap [0,4]", "click Info", "click btnExit", "show"));
 		Assert.DoesNotContain("PanelFeed", play.Do("tap [0,-6]", "click btnDragon(Clone)", "click btnExit", "show"));
-		Assert.DoesNotContain("BuyItem", play.Do("click Market", "click Fire Dragon 300", "click btnExit#2", "show"));
+		Assert.Contains("button Storm Dragon 5 is covered", play.Do("click Market", "click Fire Dragon 300", "click Storm Dragon 5"));
 		string screen = play.Do("click btnExit", "show");
+		Assert.DoesNotContain("BuyItem", screen);
+		Assert.Contains("button Market/btnExit", screen);
+		screen = play.Do("click btnExit", "show");
 		Assert.DoesNotContain("Market/", screen);
 		Assert.Contains("button Main/btnMarket", screen);
 		Assert.Equal(StateGame.View, MainMenuManager.Instance.state);

@@ -24,4 +24,15 @@ public class StartTests
 		doc.Save(System.IO.Path.Combine(play.Dir, "User.xml"));
 		Assert.Contains("text Header/txtBac: 1234", play.Restart().Show());
 	}
+
+	[Fact]
+	public void AnErrorWhileLoadingIsPrinted()
+	{
+		var play = new Play();
+		play.Do("key S");
+		var doc = play.Saved("User.xml").Document;
+		doc.Root.Element("User").SetAttributeValue("level", "99");
+		doc.Save(System.IO.Path.Combine(play.Dir, "User.xml"));
+		Assert.Contains("error: InvalidOperationException", play.Restart().Started);
+	}
 }

@@ -216,8 +216,11 @@ namespace UnityEngine
 
 		static bool Live(MonoBehaviour mb) { return !mb.destroyed && mb.onEnabled && mb.enabled && mb.gameObject.activeInHierarchy; }
 
-		/// <summary>One frame of dt seconds of game time.</summary>
-		public static void Tick(float dt)
+		/// <summary>
+		/// One frame of dt seconds of game time; events (the UI's button presses) run before Update,
+		/// as Unity's event system runs them.
+		/// </summary>
+		public static void Tick(float dt, Action events = null)
 		{
 			time += dt;
 			frame++;
@@ -228,6 +231,7 @@ namespace UnityEngine
 					mb.started = true;
 					Call(mb, "Start");
 				}
+			if (events != null) Guard(events);
 			foreach (MonoBehaviour mb in all) if (mb.started && Live(mb)) Call(mb, "Update");
 			foreach (MonoBehaviour mb in behaviours.ToList())
 				foreach (Invocation inv in mb.invokes.ToList())
