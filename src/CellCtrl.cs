@@ -274,12 +274,14 @@ public class CellCtrl : MonoBehaviour
 
     internal void CollectBac()
     {
-        // Fractional coins are dropped when the balance is converted to int and reset to 0.
+        // Fractional coins are dropped when the balance is converted to int and reset to 0, the
+        // saved balance too.
         if (coin == 0)
             return;
         go_Collect.SetActive(false);
         MainMenuManager.Instance.CreateBonus((int)coin,0,0);
         coin = 0;
+        element.Attribute("coin").SetValue(coin);
     }
 
     internal void ClickComplete()

@@ -154,11 +154,17 @@ public class DataManager : MonoBehaviour
         bac = int.Parse(root.Element("User").Attribute("bac").Value);
         tao = int.Parse(root.Element("User").Attribute("tao").Value);
         vang = int.Parse(root.Element("User").Attribute("vang").Value);
-        // A ref parameter cannot be captured by a lambda, so the level is copied into a local
-        // before the query.
-        int lv = level;
+        LoadLevel(level, ref totalExp, ref dragons, ref farms, ref habitats, ref evolutionTemple, ref breedingDens);
+        HeaderManager.Instance.LoadHeader();
+    }
+
+    /// <summary>
+    /// The level's exp total and the count of each kind of item it needs.
+    /// </summary>
+    static internal void LoadLevel(int level, ref int totalExp, ref int dragons, ref int farms, ref int habitats, ref int evolutionTemple, ref int breedingDens)
+    {
         // Single throws when no Level has this id or when more than one does.
-        XElement levelElement = root.Element("Levels").Descendants("Level").Where(x => x.Attribute("id").Value == lv.ToString()).Single();
+        XElement levelElement = docUser.Root.Element("Levels").Descendants("Level").Where(x => x.Attribute("id").Value == level.ToString()).Single();
         totalExp = int.Parse(levelElement.Element("TotalExp").Value);
         dragons = int.Parse(levelElement.Element("Other").Attribute("dragons").Value);
         farms = int.Parse(levelElement.Element("Other").Attribute("farms").Value);
@@ -166,7 +172,6 @@ public class DataManager : MonoBehaviour
         // evolution_temple and breeding_dens may be absent for a level. They count as 0 then.
         evolutionTemple = levelElement.Element("Other").Attribute("evolution_temple") != null ? int.Parse(levelElement.Element("Other").Attribute("evolution_temple").Value) : 0;
         breedingDens = levelElement.Element("Other").Attribute("breeding_dens") != null ? int.Parse(levelElement.Element("Other").Attribute("breeding_dens").Value) : 0;
-        HeaderManager.Instance.LoadHeader();
     }
 
     static internal int GetTotalExp(int level)

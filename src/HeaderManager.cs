@@ -77,8 +77,8 @@ public class HeaderManager : MonoBehaviour
         SaveData();
     }
     /// <summary>
-    /// Every save first checks for a level-up. Leveling resets exp to 0, raises the threshold, and
-    /// grants 2000 silver and 5 gold through CreateBonus, which saves again.
+    /// Every save first checks for a level-up. Leveling resets exp to 0, loads the new level's
+    /// threshold and needs, and grants 2000 silver and 5 gold through CreateBonus, which saves again.
     /// </summary>
     internal void SaveData()
     {
@@ -89,7 +89,7 @@ public class HeaderManager : MonoBehaviour
             exp = 0;
             level++;
             txtLevel.text = level + "";
-            totalExp = DataManager.GetTotalExp(level);
+            DataManager.LoadLevel(level, ref totalExp, ref dragons, ref farms, ref habitats, ref evolutionTemple, ref breedingDens);
             ChangeExp();
             MainMenuManager.Instance.CreateBonus(2000, 0, 5);
         }

@@ -93,6 +93,7 @@ public class MainMenuManager : MonoBehaviour {
 				}else{
 					cellctrl.complete = false;
 					cellctrl.ClickComplete();
+					ShowDefault();
 				}
 			}
 			else

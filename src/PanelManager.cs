@@ -25,7 +25,7 @@ public class PanelManager : MonoBehaviour
 
 
     /// <summary>
-    /// Collapses four panels to zero scale, returns to the View state and shows the game controls
+    /// Collapses the five panels to zero scale, returns to the View state and shows the game controls
     /// before this object hides itself.
     /// </summary>
     void Exit()
@@ -34,6 +34,7 @@ public class PanelManager : MonoBehaviour
         PanelInfo.transform.localScale = Vector2.zero;
         PanelUpgrade.transform.localScale = Vector2.zero;
         PanelReady.transform.localScale = Vector2.zero;
+        PanelInfoItem.transform.localScale = Vector2.zero;
         MainMenuManager.Instance.SetStateGame(StateGame.View);
         MainMenuManager.Instance.go_GameControl.SetActive(true);
         gameObject.SetActive(false);

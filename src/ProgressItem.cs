@@ -67,7 +67,6 @@ public class ProgressItem : MonoBehaviour {
         CellCtrl infoLogic = parent.GetComponent<CellCtrl>();
         
         infoLogic.complete = true;
-        MainMenuManager.go_selected = infoLogic.gameObject;
         GameObject _obj = Resources.Load<GameObject>("Prefabs/complete");
         _obj.GetComponent<RectTransform>().pivot = new Vector2(0.5f, -1.5f);
         _obj.GetComponent<Image>().sprite = Resources.Load<Sprite>(urlComplete);

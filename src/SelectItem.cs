@@ -64,6 +64,7 @@ public class SelectItem : MonoBehaviour {
 		btnCollect.onClick.AddListener (()=>{
 			MainMenuManager.Instance.SetStateGame(StateGame.SelectGUI);
 			MainMenuManager.go_selected.GetComponent<CellCtrl>().CollectBac();
+			MainMenuManager.Instance.SetStateGame(StateGame.SelectItem);
 
 		});
 		// Ends a move: restores the strip hidden by EventClickBtnMove and stores the selected
@@ -137,6 +138,7 @@ public class SelectItem : MonoBehaviour {
 					}
 					break;
 				default:				
+					SetButtons(btnMove, btnInfo);
 					break;
 				}
 				}else{

@@ -56,11 +56,46 @@ public class FaultTests
 	public void FinishPriceFollowsTheCountdown()
 	{
 		var play = new Play();
-		play.Do("click Market", "click btnBuilding", "click Big Farm 4", "click Buy", "click Done");
+		play.Do("click Market", "click btnBuilding", "click Breeding Dens 800", "click Buy", "click Done");
 		// 360 s of construction: one vang per started 240 s, plus one.
 		Assert.Contains("button SelectItem/Buttons/btnFinish [2 Finish]", play.Do("tap cell(Clone)", "wait 5", "show"));
-		Assert.Contains("text Header/txtVang: 14", play.Do("click Finish", "show"));
+		Assert.Contains("text Header/txtVang: 18", play.Do("click Finish", "show"));
 		Assert.Contains("button complete(Clone)", play.Show());
+	}
+
+	[Fact]
+	public void AnEndingCountdownLeavesTheSelection()
+	{
+		var play = new Play();
+		play.Do("tap [-4,0]", "click Plant", "click btnPlant1", "tap [4,0]", "wait 31");
+		Assert.Contains("move [4,0] to tile 4,0", play.Do("click Move", "show"));
+	}
+
+	[Fact]
+	public void CompletingTheSelectedItemClosesItsStripAndAFinishedDensShowsMoveAndInfo()
+	{
+		var play = new Play();
+		play.Do("click Market", "click btnBuilding", "click Breeding Dens 800", "click Buy", "click Done");
+		Assert.Equal("btnMove btnFinish", Screen.Strip(play.Do("tap cell(Clone)", "wait 361", "show")));
+		Assert.Equal("", Screen.Strip(play.Do("tap cell(Clone)", "show")));
+		Assert.Equal("btnMove btnInfo", Screen.Strip(play.Do("tap cell(Clone)", "show")));
+	}
+
+	[Fact]
+	public void StripCollectFreesTheMapAndZeroesTheSavedCoin()
+	{
+		var play = new Play();
+		play.Do("wait 10", "key A", "tap [0,-6]", "click Collect");
+		Assert.Equal("btnMove btnInfo", Screen.Strip(play.Do("tap [0,4]", "show")));
+		play.Do("key S");
+		Assert.Equal("0", play.Saved("UserData.xml").Element("Habitat").Element("habitat1").Attribute("coin").Value);
+	}
+
+	[Fact]
+	public void TheBackdropClosesTheItemInfoToo()
+	{
+		var play = new Play();
+		Assert.DoesNotContain("PanelInfoItem", play.Do("tap [0,4]", "click Info", "click backdrop", "tap [-4,0]", "click Plant", "show"));
 	}
 
 	[Fact]

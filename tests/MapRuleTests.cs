@@ -71,11 +71,11 @@ public class MapRuleTests
 		Assert.Equal(new[] { 1, 3 }, market.ListMarketGrid[1].gems);
 		market.LoadGridMarket(Global.marketBuilding);
 		Assert.Null(market.ListMarketGrid[0].gems);
-		Assert.Equal(4, market.ListGroup[0].transform.children.Count(t => t.gameObject.activeSelf));
-		market.LoadGridMarket(Global.marketDecor);
+		Assert.Equal(4, market.ListGroup[0].transform.children.Count());
 		Assert.Equal(3, market.ListGroup[0].transform.children.Count(t => t.gameObject.activeSelf));
-		Assert.Equal(300, market.content.sizeDelta.y);
 		market.LoadGridMarket(Global.marketDragon);
+		Assert.Equal(2, market.ListGroup[0].transform.children.Count(t => t.gameObject.activeSelf));
+		Assert.Equal(300, market.content.sizeDelta.y);
 		market.LoadByGem(3);
 		Assert.Equal(1, market.ListGroup[0].transform.children.Count(t => t.gameObject.activeSelf));
 		market.LoadByGem(5);

@@ -55,6 +55,7 @@ public class PlayerJobTests
 		Assert.Contains("picture Panel/PanelUpgrade/img: building8", screen);
 		Assert.DoesNotContain("Panel/", play.Do("click Cancel", "show"));
 		Assert.Contains("text Panel/PanelUpgrade/txtNameItem: Storm Habitat", play.Do("tap [0,-6]", "click Upgrade", "show"));
+		Assert.DoesNotContain("Big Farm", play.Do("click Cancel", "click Market", "click btnBuilding", "show"));
 	}
 
 	[Fact]
@@ -84,6 +85,7 @@ public class PlayerJobTests
 		string screen = play.Do("wait 2", "key S", "show");
 		Assert.Contains("text Header/txtLevel: 2", screen);
 		Assert.Contains("text Panel/PanelInfo/txtExp: 0/100", screen);
+		Assert.Contains("text Panel/PanelInfo/txtDragons: Dragons    2/3", screen);
 		var user = play.Saved("User.xml").Element("User");
 		Assert.Equal("2700", user.Attribute("bac").Value);
 		Assert.Equal("25", user.Attribute("vang").Value);
