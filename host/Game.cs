@@ -127,10 +127,16 @@ public class Game
 			if (go == null) return;
 			pos = go.transform.position;
 		}
+		Press(pos);
+	}
+
+	/// <summary>The pointer down in one frame and up in the next, whose events run before Update.</summary>
+	void Press(Vector3 pos, Action events = null)
+	{
 		Input.Mouse(pos, true, false);
 		Engine.Tick(Step);
 		Input.Mouse(pos, false, true);
-		Engine.Tick(Step);
+		Engine.Tick(Step, events);
 		Frames(1f);
 	}
 
@@ -189,13 +195,7 @@ public class Game
 		else if (!button.interactable)
 			output.WriteLine("button " + target + " cannot be pressed");
 		else
-		{
-			Input.Mouse(Interface, true, false);
-			Engine.Tick(Step);
-			Input.Mouse(Interface, false, true);
-			Engine.Tick(Step, button.onClick.Invoke);
-			Frames(1f);
-		}
+			Press(Interface, button.onClick.Invoke);
 	}
 
 	void Type(string name, string text)
