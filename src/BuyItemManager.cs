@@ -20,6 +20,8 @@ public class BuyItemManager : MonoBehaviour
         // the dialog is disabled mid-tween.
         btnBuy.onClick.AddListener(() =>
         {
+            // One purchase a showing: OnEnable enables Buy again.
+            btnBuy.interactable = false;
             // For a negative price the raw value is passed, so ChangeBac receives a negative
             // amount; the else branch negates to get the same effect for vang.
             if (info.price < 0)
@@ -61,9 +63,9 @@ public class BuyItemManager : MonoBehaviour
         // Starts collapsed so the tween at the end can pop the panel in from zero scale.
         transform.GetChild(0).localScale = Vector3.zero;
         string type = info.price < 0 ? "bac" : "vang";
-        // Strictly greater, so a balance exactly equal to the cost leaves Buy disabled. Example:
-        // price -50 with bac 50 gives false.
-        btnBuy.interactable = info.price < 0 ? HeaderManager.bac > (-info.price) : HeaderManager.vang > (info.price);
+        // A balance equal to the cost is enough, as ChangeBac and ChangeVang take it. Example:
+        // price -50 with bac 50 gives true.
+        btnBuy.interactable = info.price < 0 ? HeaderManager.bac >= (-info.price) : HeaderManager.vang >= (info.price);
         for (int i = 0; i < Gem.transform.childCount; i++)
         {
             // Items loaded without a "type" attribute have null gems; the gem icons then keep

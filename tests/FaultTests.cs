@@ -109,4 +109,17 @@ public class FaultTests
 		screen = play.Do("click btnStorage", "show");
 		Assert.Equal(2, screen.Split('\n').Count(l => l.StartsWith("button Main/Storage/content/itemStorage")));
 	}
+
+	[Fact]
+	public void ASecondQuickBuyIsNotTaken()
+	{
+		var play = new Play();
+		play.Do("click Market", "click btnDecor", "click Flower Bed 50");
+		var buy = MainMenuManager.Instance.go_Market.GetComponent<MarketManager>().go_BuyItem.GetComponent<BuyItemManager>().btnBuy;
+		play.Press(buy);
+		play.Press(buy);
+		play.Do("wait 1");
+		Assert.Equal(950, HeaderManager.bac);
+		Assert.Equal(1, MainMenuManager.ListItem.Count(c => c.isMarket));
+	}
 }

@@ -34,6 +34,18 @@ public class Play
 
 	public string Show() { return Do("show"); }
 
+	/// <summary>
+	/// A press as quick as a player's, down in one frame and up in the next, where the event
+	/// system runs onClick only on an interactable button; the host's click lets a second pass.
+	/// </summary>
+	public void Press(UnityEngine.UI.Button button)
+	{
+		UnityEngine.Input.Mouse(new UnityEngine.Vector3(1000, 1000), true, false);
+		UnityEngine.Engine.Tick(Game.Step);
+		UnityEngine.Input.Mouse(new UnityEngine.Vector3(1000, 1000), false, true);
+		UnityEngine.Engine.Tick(Game.Step, () => { if (button.interactable) button.onClick.Invoke(); });
+	}
+
 	public XElement Saved(string file) { return XDocument.Load(Path.Combine(Dir, file)).Root; }
 
 	/// <summary>A new start of the player on the same save folder.</summary>
