@@ -24,7 +24,7 @@ public class PanelFeedDragon : MonoBehaviour
     internal static XElement element;
     /// <summary>
     /// Tao cost per feed for each level, indexed by level - 1. There are 20 entries, so level 20 is
-    /// the highest that can be indexed.
+    /// the highest.
     /// </summary>
     int[] UnitTaoByLevel = new int[]{1,4, 8, 20, 50, 240,280,350,400,450,520,600,750,900,1000,1200,1300,1500,1750,2000};
     private void Awake()
@@ -68,21 +68,23 @@ public class PanelFeedDragon : MonoBehaviour
         txtLevelDragon.text = infoDragon.level.ToString();
         txtFeedUnit.text = UnitTaoByLevel[infoDragon.level-1].ToString();
         txtCoin.text = ((int)(Global.UnitEarnsByLevel[infoDragon.level - 1] * infoDragon.earns)).ToString();
-        btnFeed.interactable = true;
-        // Level-up waits one second for the effect; the save below then runs only after that wait.
+        // Level-up waits one second for the effect, with Feed still disabled; the save below then
+        // runs only after that wait.
         if (value >= totalValue)
         {
             eff.Play();
             yield return new WaitForSeconds(1);
             value = 0;
             infoDragon.percent = 0;
-            // Raising the level from 20 would index past the table on the next line.
-            infoDragon.level++;
+            // Level 20, the table's last, is the highest.
+            if (infoDragon.level < UnitTaoByLevel.Length)
+                infoDragon.level++;
             txtFeedUnit.text = UnitTaoByLevel[infoDragon.level - 1].ToString(); 
             txtLevelDragon.text = infoDragon.level.ToString();
             totalValue = UnitTaoByLevel[infoDragon.level - 1] * 5;
             trsValue.localScale = new Vector3(infoDragon.percent, 1, 1);
         }
+        btnFeed.interactable = true;
         // Saved after every feed, so the percent survives a close part-way through.
         DataManager.SaveInfoFeedDragon(element, infoDragon);
     }

@@ -122,4 +122,27 @@ public class FaultTests
 		Assert.Equal(950, HeaderManager.bac);
 		Assert.Equal(1, MainMenuManager.ListItem.Count(c => c.isMarket));
 	}
+
+	[Fact]
+	public void FeedPressedDuringTheLevelUpWaitIsNotTakenAndLevelTwentyStays()
+	{
+		var play = new Play();
+		play.Do("tap [0,-6]", "click btnDragon(Clone)", "click Feed", "click Feed", "click Feed", "click Feed");
+		var feed = MainMenuManager.Instance.go_PanelFeed.GetComponent<PanelFeedDragon>().btnFeed;
+		play.Press(feed);
+		play.Press(feed);
+		string screen = play.Do("wait 2", "show");
+		Assert.Contains("text PanelFeed/txtLevelDragon: 2", screen);
+		Assert.Contains("text PanelFeed/txtTotalTao: 55", screen);
+		play.Do("click btnExit");
+		// A full bar at level 20, the last of the table, keeps the level and is saved.
+		var ember = DataManager.docUserData.Root.Element("Habitat").Element("habitat1").Element("Dragon");
+		ember.SetAttributeValue("level", 20);
+		ember.SetAttributeValue("percent", 0.8f);
+		HeaderManager.tao = 5000;
+		screen = play.Do("tap [0,-6]", "click btnDragon(Clone)", "click Feed", "wait 1", "show");
+		Assert.DoesNotContain("error", screen);
+		Assert.Contains("text PanelFeed/txtLevelDragon: 20", screen);
+		Assert.Equal("0", ember.Attribute("percent").Value);
+	}
 }
