@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 using System.Xml.Linq;
+using System.Globalization;
 
 public class CellCtrl : MonoBehaviour
 {
@@ -111,7 +112,7 @@ public class CellCtrl : MonoBehaviour
         if (element.Element("Action") == null)
             return;
         // "time" is in minutes, turned into whole seconds as ActionFarm does, so 1.5 becomes 90.
-        float time = float.Parse(element.Element("Action").Attribute("time").Value);
+        float time = float.Parse(element.Element("Action").Attribute("time").Value, CultureInfo.InvariantCulture);
         DataManager.ShowProgress(gameObject, infoItem.complete, (int)(time * 60), element.Element("Action").Attribute("start").Value, -infoItem.size);
     }
 
@@ -221,7 +222,7 @@ public class CellCtrl : MonoBehaviour
             // The saved balance is added only on the first load.
             if (isLoadFirst)
             {
-                coin += float.Parse(element.Attribute("coin").Value);
+                coin += float.Parse(element.Attribute("coin").Value, CultureInfo.InvariantCulture);
             }
 
             isLoadFirst = false;

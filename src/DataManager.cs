@@ -5,6 +5,7 @@ using System.IO;
 using System.Xml.Linq;
 using System.Linq;
 using System;
+using System.Globalization;
 
 
 public class DataManager : MonoBehaviour
@@ -455,7 +456,7 @@ public class DataManager : MonoBehaviour
         foreach (XElement action in element.Elements("Action"))
         {
             // The stored time is in minutes. For example, 0.5 becomes 30 seconds.
-            int totalTime = (int)(float.Parse(action.Attribute("time").Value) * 60);
+            int totalTime = (int)(float.Parse(action.Attribute("time").Value, CultureInfo.InvariantCulture) * 60);
             // The first digit of the gem string picks the egg sprite, the same as gems[0] when the
             // egg was first placed.
             int idEgg = int.Parse(action.Attribute("type").Value.Substring(0, 1));
@@ -528,7 +529,7 @@ public class DataManager : MonoBehaviour
             info.name = x.Attribute("name").Value;
             info.level = int.Parse(x.Attribute("level").Value);
             info.earns = int.Parse(x.Attribute("earns").Value);
-            info.percent = float.Parse(x.Attribute("percent").Value);
+            info.percent = float.Parse(x.Attribute("percent").Value, CultureInfo.InvariantCulture);
             info.type = x.Attribute("type").Value.ToCharArray();
             
             listInfo.Add(info);

@@ -1,5 +1,6 @@
 using Mkey;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 using UnityEngine;
@@ -274,7 +275,7 @@ public class InitMap : Manager
             // Items in "Other" always keep their configured time, even when done.
             if (!_isDone || ListInfoItem[i].Parent.Name == "Other")
             {
-                _time = (int)(float.Parse(xInfo.Attribute("time").Value) * 60f);
+                _time = (int)(float.Parse(xInfo.Attribute("time").Value, CultureInfo.InvariantCulture) * 60f);
             }
             InfoItem prInfo = new InfoItem()
             {
@@ -462,7 +463,7 @@ public class InitMap : Manager
         // converted to seconds.
         if (info.type == "Habitat" || info.type == "Building")
         {
-            _time = (int)(float.Parse(node.Attribute("time").Value) * 60f);
+            _time = (int)(float.Parse(node.Attribute("time").Value, CultureInfo.InvariantCulture) * 60f);
         }
 
         string _complete = node.Element("Collect") == null ? string.Empty : node.Element("Collect").Value;

@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using System.Xml.Linq;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Drives the action-button strip for the item held in MainMenuManager.go_selected; Instance is the
@@ -127,7 +128,7 @@ public class SelectItem : MonoBehaviour {
 						// seconds; e.g. time 5 started 200 s ago leaves 300 - 200 = 100 s, so Move
 						// and Info show. At zero or below the Ready panel opens instead.
 						TimeSpan t = DateTime.UtcNow - DateTime.Parse(cell.element.Element("Action").Attribute("start").Value);
-						float totaltime = float.Parse(cell.element.Element("Action").Attribute("time").Value) * 60;
+						float totaltime = float.Parse(cell.element.Element("Action").Attribute("time").Value, CultureInfo.InvariantCulture) * 60;
 						if((totaltime - (int)t.TotalSeconds)<=0){
 							MainMenuManager.Instance.ShowPanel(Panel.Ready);
 						}else{

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using Xunit;
 
@@ -144,5 +145,27 @@ public class FaultTests
 		Assert.DoesNotContain("error", screen);
 		Assert.Contains("text PanelFeed/txtLevelDragon: 20", screen);
 		Assert.Equal("0", ember.Attribute("percent").Value);
+	}
+
+	[Fact]
+	public void AnEggAndACropKeepTheirTimeOnACommaDecimalDevice()
+	{
+		var culture = CultureInfo.CurrentCulture;
+		var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo.CurrentCulture = comma;
+		try
+		{
+			var play = new Play();
+			play.Do("tap [4,0]", "click Add Egg", "click Fire Dragon 300", "click Buy", "click Done", "tap [-4,0]", "click Plant", "click btnPlant1", "key S");
+			string screen = play.Restart().Show();
+			Assert.Contains("item [4,0] building6 (Building) tile 4,0 picture building6; egg(Clone) e1; countdown; progress; txtTime 0:00:", screen);
+			Assert.Contains("item [-4,0] building7 (Building) tile -4,0 picture building7; countdown; progress; txtTime 0:00:", screen);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 }
