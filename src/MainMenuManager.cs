@@ -213,7 +213,7 @@ public class MainMenuManager : MonoBehaviour {
 	internal void SellItem()
 	{
 		InfoItem info = go_selected.GetComponent<CellCtrl>().infoItem;
-		string prPrice =  XDocument.Parse(Resources.Load<TextAsset>("Data/Market/" + info.type).text).Root.Descendants("Item").Where(x => x.Attribute("id").Value == info.id).Single().Attribute("price").Value;
+		string prPrice =  XDocument.Parse(Resources.Load<TextAsset>("Data/Market/" + info.type).text).Root.Elements(info.id).Single().Attribute("price").Value;
 	}
 	internal void Moving()
 	{
