@@ -57,7 +57,8 @@ public class FaultTests
 	public void FinishPriceFollowsTheCountdown()
 	{
 		var play = new Play();
-		play.Do("click Market", "click btnBuilding", "click Breeding Dens 800", "click Buy", "click Done");
+		// The dens' nine footprint tiles follow the pointer while it is placed.
+		Assert.DoesNotContain("error", play.Do("click Market", "click btnBuilding", "click Breeding Dens 800", "click Buy", "click Done"));
 		// 360 s of construction: one vang per started 240 s, plus one.
 		Assert.Contains("button SelectItem/Buttons/btnFinish [2 Finish]", play.Do("tap cell(Clone)", "wait 5", "show"));
 		Assert.Contains("text Header/txtVang: 18", play.Do("click Finish", "show"));
