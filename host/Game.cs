@@ -14,7 +14,7 @@ public class Game
 {
 	public const float Step = 0.05f;
 	/// <summary>Where the pointer presses the interface: a world point over no map item.</summary>
-	static readonly Vector3 Interface = new Vector3(1000, 1000);
+	public static readonly Vector3 Interface = new Vector3(1000, 1000);
 	readonly TextWriter output;
 
 	public Game(TextWriter output)

@@ -40,9 +40,9 @@ public class Play
 	/// </summary>
 	public void Press(UnityEngine.UI.Button button)
 	{
-		UnityEngine.Input.Mouse(new UnityEngine.Vector3(1000, 1000), true, false);
+		UnityEngine.Input.Mouse(Game.Interface, true, false);
 		UnityEngine.Engine.Tick(Game.Step);
-		UnityEngine.Input.Mouse(new UnityEngine.Vector3(1000, 1000), false, true);
+		UnityEngine.Input.Mouse(Game.Interface, false, true);
 		UnityEngine.Engine.Tick(Game.Step, () => { if (button.interactable) button.onClick.Invoke(); });
 	}
 
