@@ -228,7 +228,7 @@ public class CellCtrl : MonoBehaviour
             isLoadFirst = false;
 
             // Cancelling first keeps a single LoadCoin timer running.
-            if (IsInvoking(("LoadCoin")))
+            if (IsInvoking("LoadCoin"))
                 CancelInvoke("LoadCoin");
 
             InvokeRepeating("LoadCoin", 0, 1);

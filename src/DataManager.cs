@@ -460,7 +460,7 @@ public class DataManager : MonoBehaviour
             // The first digit of the gem string picks the egg sprite, the same as gems[0] when the
             // egg was first placed.
             int idEgg = int.Parse(action.Attribute("type").Value.Substring(0, 1));
-            string strTime = action.Attribute("start").Value.ToString();
+            string strTime = action.Attribute("start").Value;
             InitEgg(go, totalTime, strTime, idEgg);
         }
     }

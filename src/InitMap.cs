@@ -95,7 +95,7 @@ public class InitMap : Manager
 
     internal ToaDo ConvertPosToToaDo()
     {
-        Vector2 pos = (Vector2)MainMenuManager.go_selected.transform.localPosition;
+        Vector2 pos = MainMenuManager.go_selected.transform.localPosition;
         ToaDo toado = new ToaDo();
         toado.x = Mathf.RoundToInt(pos.x / (SizeCell.x / 2f));
         toado.y = Mathf.RoundToInt(pos.y / (SizeCell.y / 2f));
@@ -233,7 +233,7 @@ public class InitMap : Manager
             var timeStart = xInfoItem.Attribute("timestart").Value;
             // totalTime is already in seconds here, so multiplying by 60 passes a larger unit to
             // ShowProgress.
-            DataManager.ShowProgress(prInfo.gameObject, prInfo.infoItem.complete, (int)(prInfo.infoItem.totalTime * 60), timeStart, -prInfo.infoItem.size);
+            DataManager.ShowProgress(prInfo.gameObject, prInfo.infoItem.complete, prInfo.infoItem.totalTime * 60, timeStart, -prInfo.infoItem.size);
             prInfo.isMarket = false;
             GameObject go_thicong = Resources.Load<GameObject>("Prefabs/thicong");
             ICTools.AddChild(prInfo.gameObject, go_thicong);

@@ -32,9 +32,9 @@ namespace Spine
 
 			// Interpolate between the last frame and the current frame.
 			int frame = Animation.binarySearch(frames, time, 3);
-			float prevFrameX = (float)frames[frame - 2];
-			float prevFrameY = (float)frames[frame - 1];
-			float frameTime = (float)frames[frame];
+			float prevFrameX = frames[frame - 2];
+			float prevFrameY = frames[frame - 1];
+			float frameTime = frames[frame];
 			// Same as rotation: keys 1.0 and 2.0 at time 1.25 give 0.25.
 			float percent = 1 - (time - frameTime) / (frames[frame - 3] - frameTime);
 			// frame / 3 - 1 is the earlier key's index.
