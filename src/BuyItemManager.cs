@@ -81,7 +81,7 @@ public class BuyItemManager : MonoBehaviour
                 Gem.transform.GetChild(i).gameObject.SetActive(false);
             }
         }
-        Sprite sp, spCoin;
+        Sprite sp;
         if (info.type != "Dragon")
         {
             sp = Resources.Load<Sprite>("Images/" + info.type + "/" + info.id);
@@ -99,7 +99,7 @@ public class BuyItemManager : MonoBehaviour
             }
             sp = Resources.Load<Sprite>("Images/IconDragon/" + info.id);
         }
-        imgCoin.sprite = spCoin = Resources.Load<Sprite>("Images/MainMenu/" + type);
+        imgCoin.sprite = Resources.Load<Sprite>("Images/MainMenu/" + type);
         img.sprite = sp;
         txtname.text = info.name;
         // Abs shows the cost without the sign that encodes the currency.

@@ -138,7 +138,6 @@ public class CellCtrl : MonoBehaviour
     void UpdatePosition()
     {
         Vector2 pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-        ToaDo _toado = InitMap.Instance.ConvertPosToToaDo(pos);
         transform.position = pos;
     }
 

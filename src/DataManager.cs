@@ -219,8 +219,7 @@ public class DataManager : MonoBehaviour
         List<CellCtrl> result = new List<CellCtrl>();
         foreach (XElement xelement in habit)
         {
-            ToaDo toado;
-            toado = new ToaDo();
+            ToaDo toado = new ToaDo();
             toado.x = int.Parse(xelement.Attribute("x").Value);
             toado.y = int.Parse(xelement.Attribute("y").Value);
             // Saved habitats are linked to their on-screen cells only by equal x and y
@@ -355,8 +354,7 @@ public class DataManager : MonoBehaviour
     static internal MarketItem CompleteInitDragon(InfoItem info)
     {
 
-        MarketItem result;
-        result = new MarketItem();
+        MarketItem result = new MarketItem();
         XElement element = docUserData.Root.Element(info.type).Elements(info.id).Where(x => x.Attribute("x").Value == info.toado.x.ToString() && x.Attribute("y").Value == info.toado.y.ToString()).Single().Element("Action");
         result.price = int.Parse(element.Attribute("price").Value);
         result.id = element.Attribute("id").Value;
@@ -427,10 +425,8 @@ public class DataManager : MonoBehaviour
 
     static internal string GetInfoItem(InfoItem info)
     {
-        string result = string.Empty;
         XElement element = xDocMarket(info.type).Root.Element(info.id);
-        result = element.Value;
-        return result;
+        return element.Value;
     }
 
     static internal string[] LoadInfoDragonButton(InfoItem info)
@@ -522,8 +518,7 @@ public class DataManager : MonoBehaviour
         limit = int.Parse(element.Attribute("limit").Value);
         foreach (XElement x in element.Elements("Dragon"))
         {
-            InfoDragon info;
-            info = new InfoDragon();
+            InfoDragon info = new InfoDragon();
             info.id2 = x.Attribute("id2").Value;
             info.idDragon = x.Attribute("id").Value;
             info.name = x.Attribute("name").Value;

@@ -258,9 +258,8 @@ public class InitMap : Manager
             string _name = xInfo.Attribute("name").Value;
             int _time = 0;
 
-            bool isActivate = false;
             // A missing attribute counts as true for both activate and done.
-            isActivate = ListInfoItem[i].Attribute("activate") == null ? true : ListInfoItem[i].Attribute("activate").Value == "true" ? true : false;
+            bool isActivate = ListInfoItem[i].Attribute("activate") == null ? true : ListInfoItem[i].Attribute("activate").Value == "true" ? true : false;
             bool _isDone = ListInfoItem[i].Attribute("done") == null ? true : ListInfoItem[i].Attribute("done").Value == "true" ? true : false;
             string _timeStart = ListInfoItem[i].Attribute("timestart") == null ? string.Empty : ListInfoItem[i].Attribute("timestart").Value;
             string id = ListInfoItem[i].Name.ToString();
@@ -529,7 +528,6 @@ public class InitMap : Manager
     /// </summary>
     internal void CompleteBuilding(string type, int dx, int dy)
     {
-        XElement xDataUser = XDocument.Parse(System.IO.File.ReadAllText(Global.pathUserData)).Root;
         XElement xInfo = DataManager.docUserData.Root.Element(type).Elements().Where(x => x.Attribute("x").Value == dx.ToString() && x.Attribute("y").Value == dy.ToString()).Single();
         if (type == "Other")
         {

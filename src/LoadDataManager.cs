@@ -46,8 +46,7 @@ public class LoadDataManager : MonoBehaviour
         // If any element carries a "type" attribute, every element is read as having one; an
         // element without it would throw.
         bool hasType = doc.Root.Elements().Attributes("type").Any();
-        var elements = from ele in doc.Root.Elements() select ele;
-        foreach (var ele in elements)
+        foreach (var ele in doc.Root.Elements())
         {
             MarketItem item = new MarketItem();
             item.name = ele.Attribute("name").Value;
