@@ -302,16 +302,16 @@ public class DataManager : MonoBehaviour
     static internal void InitDragon(XElement element, MarketItem infoMarket, int exp, float totalTime, string timeStart)
     {
         XElement dragon = docMarketDragon.Root.Element(infoMarket.id);
-        string strExp = string.Empty;
+        string strGems = string.Empty;
         // Gems are joined as digits, so {1, 3} is stored as "13". CompleteInitDragon splits this
         // back one character at a time, so each gem must be a single digit.
         for (int i = 0; i < infoMarket.gems.Length; i++)
         {
-            strExp += infoMarket.gems[i];
+            strGems += infoMarket.gems[i];
         }
         // The start time is stored in UTC. The time value is in minutes, and CheckAction
         // multiplies it by 60.
-        XElement actionDragon = new XElement("Action", new XAttribute("id", infoMarket.id), new XAttribute("start", Global.DateTimeToString(DateTime.UtcNow)), new XAttribute("exp", exp), new XAttribute("time", totalTime), new XAttribute("name", infoMarket.name), new XAttribute("price", infoMarket.price), new XAttribute("type", strExp));
+        XElement actionDragon = new XElement("Action", new XAttribute("id", infoMarket.id), new XAttribute("start", Global.DateTimeToString(DateTime.UtcNow)), new XAttribute("exp", exp), new XAttribute("time", totalTime), new XAttribute("name", infoMarket.name), new XAttribute("price", infoMarket.price), new XAttribute("type", strGems));
         element.Add(actionDragon);
         docUserData = element.Document;
     }
@@ -414,11 +414,11 @@ public class DataManager : MonoBehaviour
         GameObject temp = ICTools.AddChild(go, Resources.Load<GameObject>("Prefabs/progress"));
         // This pivot is in place while Init runs. The final pivot is applied afterwards.
         temp.GetComponent<RectTransform>().pivot = new Vector2(0.5f, -0.5f);
-        ProgressItem program = temp.GetComponent<ProgressItem>();
-        program.urlComplete = urlComplate;
-        program.TotalTime = totalTime;
-        program.startTime = timeStart;
-        program.Init();
+        ProgressItem progress = temp.GetComponent<ProgressItem>();
+        progress.urlComplete = urlComplate;
+        progress.TotalTime = totalTime;
+        progress.startTime = timeStart;
+        progress.Init();
         temp.GetComponent<RectTransform>().pivot = new Vector2(0.5f, piot_y);
 
     }

@@ -25,8 +25,8 @@ public class ItemMove : MonoBehaviour
     int count;
     internal bool done;
 
-    Color color1;
-    Color color2;
+    Color colorFree;
+    Color colorBlocked;
 
     void Awake()
     {
@@ -36,8 +36,8 @@ public class ItemMove : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        color1 = new Color(0.88235294f, 0.88235294f, 0.88235294f);
-        color2 = new Color(0.88235294f, 0.03921569f, 0.03921569f);
+        colorFree = new Color(0.88235294f, 0.88235294f, 0.88235294f);
+        colorBlocked = new Color(0.88235294f, 0.03921569f, 0.03921569f);
     }
 
     void SetPosBg()
@@ -68,7 +68,7 @@ public class ItemMove : MonoBehaviour
                          where (x.toado.x - toado.x) * (x.toado.x - toado.x) + (x.toado.y - toado.y) * (x.toado.y - toado.y) < (size * size + x.size * x.size)
                          select x).Any();
         for(int i=0;i<listBg.Count;i++)
-            listBg[i].GetComponent<Image>().color = changePos ? color1 : color2;
+            listBg[i].GetComponent<Image>().color = changePos ? colorFree : colorBlocked;
 
     }
 

@@ -23,9 +23,9 @@ public class ProgressItem : MonoBehaviour {
     {
         isShowText = true;
         // The stored start time is compared with UtcNow, so it must be written in UTC.
-        TimeSpan timeRemaining = DateTime.UtcNow - DateTime.Parse(startTime);
+        TimeSpan timeElapsed = DateTime.UtcNow - DateTime.Parse(startTime);
         // Remaining seconds. A total of 600 started 150 s ago leaves 450.
-        currentTime = TotalTime - (int)timeRemaining.TotalSeconds;
+        currentTime = TotalTime - (int)timeElapsed.TotalSeconds;
         if (currentTime < 0)
             Complete();
         else

@@ -153,8 +153,8 @@ public class SelectItem : MonoBehaviour {
 				SetButtons(btnMove, btnInfo);
 				break;
 			case "Other":
-				string url = Resources.Load<TextAsset>("Data/Other").text;
-				XDocument xDoc = XDocument.Parse(url);
+				string textData = Resources.Load<TextAsset>("Data/Other").text;
+				XDocument xDoc = XDocument.Parse(textData);
 				string price = xDoc.Root.Element(cell.infoItem.id).Attribute("price").Value;
 				// No child means no clearing progress is attached yet, so Clear is offered;
 				// otherwise a countdown is running and only Finish shows.
@@ -186,21 +186,21 @@ public class SelectItem : MonoBehaviour {
 				GameObject _go = Resources.Load<GameObject>("Prefabs/btnDragon");
 				// Add Egg only when there is room and no action is running; Collect only when a
 				// dragon is present.
-				bool coundition1 = count<max && !DataManager.Action(cell.element);
-				bool coundition2 = count>0;
+				bool canAddEgg = count<max && !DataManager.Action(cell.element);
+				bool hasDragon = count>0;
 				// Size = 3 fixed buttons + one slot per flag that holds + one per dragon.
 				// GetHashCode on a bool gives 1 for true and 0 for false; e.g. 2 dragons, both
 				// flags true, gives 7.
-				Button[] _btn = new Button[count+3+coundition1.GetHashCode()+coundition2.GetHashCode()];
+				Button[] _btn = new Button[count+3+canAddEgg.GetHashCode()+hasDragon.GetHashCode()];
 				_btn[0] = btnMove;
 				_btn[1] = btnInfo;
 				_btn[2] = btnUpgrade;
-				if(coundition2){
+				if(hasDragon){
 					_btn[3] = btnCollect;
 				}
-				if(coundition1)
+				if(canAddEgg)
 				{
-					_btn[3+coundition2.GetHashCode()] = btnAddEgg;
+					_btn[3+hasDragon.GetHashCode()] = btnAddEgg;
 				}
 				int index = 0;
 				// Dragon buttons fill the last count slots, after the fixed and optional buttons.

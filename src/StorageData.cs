@@ -30,9 +30,9 @@ public class StorageData : MonoBehaviour
 
         // Decor children are grouped by element name. Each distinct name becomes one entry whose
         // count is the number of duplicates, and its name comes from the first such element.
-        var EleParent = xDoc.Root.Element("Decor").Elements().GroupBy(x => x.Name);
+        var groups = xDoc.Root.Element("Decor").Elements().GroupBy(x => x.Name);
 
-        foreach (var item in EleParent)
+        foreach (var item in groups)
         {
             InfoStorage info = new InfoStorage();
             info.count = item.Count();
@@ -50,10 +50,10 @@ public class StorageData : MonoBehaviour
 			
 			GameObject go = ICTools.AddChild (trsContent.gameObject);
 
-			HorizontalLayoutGroup bl = go.AddComponent<HorizontalLayoutGroup> ();
-			bl.padding = new RectOffset (15, 15, 15, 15);
-			bl.childForceExpandHeight = false;
-			bl.childForceExpandWidth = false;
+			HorizontalLayoutGroup layout = go.AddComponent<HorizontalLayoutGroup> ();
+			layout.padding = new RectOffset (15, 15, 15, 15);
+			layout.childForceExpandHeight = false;
+			layout.childForceExpandWidth = false;
 
 
 			// The last row holds only the remainder, so with 9 items the third row gets 1.
