@@ -130,14 +130,17 @@ public class Game
 		Press(pos);
 	}
 
-	/// <summary>The pointer down in one frame and up in the next, whose events run before Update.</summary>
-	void Press(Vector3 pos, Action events = null)
+	/// <summary>
+	/// The pointer down in one frame and up in the next, whose events run before Update; then
+	/// settle seconds of frames.
+	/// </summary>
+	public void Press(Vector3 pos, Action events = null, float settle = 1f)
 	{
 		Input.Mouse(pos, true, false);
 		Engine.Tick(Step);
 		Input.Mouse(pos, false, true);
 		Engine.Tick(Step, events);
-		Frames(1f);
+		Frames(settle);
 	}
 
 	void Drag(string name, float dx, float dy)

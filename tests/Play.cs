@@ -40,10 +40,7 @@ public class Play
 	/// </summary>
 	public void Press(UnityEngine.UI.Button button)
 	{
-		UnityEngine.Input.Mouse(Game.Interface, true, false);
-		UnityEngine.Engine.Tick(Game.Step);
-		UnityEngine.Input.Mouse(Game.Interface, false, true);
-		UnityEngine.Engine.Tick(Game.Step, () => { if (button.interactable) button.onClick.Invoke(); });
+		Game.Press(Game.Interface, () => { if (button.interactable) button.onClick.Invoke(); }, 0);
 	}
 
 	public XElement Saved(string file) { return XDocument.Load(Path.Combine(Dir, file)).Root; }
